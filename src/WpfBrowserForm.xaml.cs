@@ -1,0 +1,248 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.IO;
+using System.Data;
+using FlickrNet;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.Collections.Generic;
+using Facebook;
+using System.Net;
+using System.Xml;
+using Awesomium.Windows.Controls;
+using Awesomium.Core;
+
+namespace FlickrUploader
+{
+    /// <summary>
+    /// Interaction logic for WpfBrowserForm.xaml
+    /// </summary>
+    public partial class WpfBrowserForm : Window
+    {
+
+        MainWindow mainFrm;
+        string tempFlickrOb = "";
+        string callingWindowP = "";
+        /// <summary>
+        /// callingWindowL is compared case-insensitively against "NEW" and "OLD" after sign-in. Any
+        /// other value still stores the account but leaves the main window's list untouched.
+        /// </summary>
+        public WpfBrowserForm(MainWindow mainLoc, string callingWindowL)
+        {
+            InitializeComponent();
+            mainFrm = mainLoc;
+            callingWindowP = callingWindowL;
+        }
+
+        #region FLICKR AUTHENTICATION
+        [DllImport("wininet.dll", SetLastError = true)]
+        private static extern bool InternetSetOption(IntPtr hInternet, int dwOption, IntPtr lpBuffer, int lpdwBufferLength);
+        private const int INTERNET_OPTION_END_BROWSER_SESSION = 42;
+        /// <summary>
+        /// Starts a fresh sign-in. Cookies are wiped first so that the browser cannot reuse an
+        /// earlier session and silently approve a different account.
+        /// </summary>
+        public void FlickrAuthentication()
+        {
+            try
+            {
+                
+
+                // Deletes every file in the user's cookie folder, not only this service's cookies.
+                string[] filePaths = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Cookies));
+                foreach (string filePath in filePaths)
+                {
+                    // A cookie that is locked or already gone must not stop the rest from being
+                    // deleted or the sign-in from starting.
+                    try
+                    {
+                        File.Delete(filePath);
+                    }
+                    catch (Exception ex) { if (GlobalConstFile.ShowCatchException) System.Windows.MessageBox.Show(ex.ToString()); }
+                }
+                // Tells WinINet to drop its in-memory session cookies, which deleting the files
+                // alone does not clear.
+                InternetSetOption(IntPtr.Zero, INTERNET_OPTION_END_BROWSER_SESSION, IntPtr.Zero, 0);
+                grid_DfltBrowser.Visibility = Visibility.Collapsed;
+                grid_AwsmBrowser.Visibility = Visibility.Visible;
+                // The frob is kept in a field because the load handlers later exchange this same
+                // value for the token. A new call here replaces any earlier frob.
+                tempFlickrOb = GlobalConstFile.myFlickr.AuthGetFrob();
+                // Delete level asks for the widest permission set, so one token covers upload,
+                // edit and delete.
+                String url = GlobalConstFile.myFlickr.AuthCalcUrl(tempFlickrOb, AuthLevel.Delete);
+                this.Title = "Flickr Authentication";
+                webBrowser_Awesomium.Source = new Uri(url);
+            }
+            catch (Exception ex) { if (GlobalConstFile.ShowCatchException) System.Windows.MessageBox.Show(ex.ToString()); }
+
+        }
+        /// <summary>
+        /// Sets the hidden ActiveX Silent property through reflection, because the WPF WebBrowser
+        /// exposes no way to hide script error dialogs. If the private field is absent, nothing
+        /// changes.
+        /// </summary>
+        private void SuppressScriptErrors(WebBrowser wb, bool Hide)
+        {
+            System.Reflection.FieldInfo fiComWebBrowser = typeof(WebBrowser).GetField("_axIWebBrowser2",
+                                   System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            if (fiComWebBrowser == null) return;
+
+            object objComWebBrowser = fiComWebBrowser.GetValue(wb);
+            if (objComWebBrowser == null) return;
+            objComWebBrowser.GetType().InvokeMember("Silent",
+                                                    System.Reflection.BindingFlags.SetProperty, null, objComWebBrowser,
+                                                    new object[] { Hide });
+        }
+
+        private void webBrowserDefault_Navigated(object sender, System.Windows.Navigation.NavigationEventArgs e)
+        {
+            try
+            {
+                WebBrowser webCntrl = sender as WebBrowser;
+                SuppressScriptErrors(webCntrl, true);
+                string uri = e.Uri.ToString();
+
+
+
+                // Landing on the home page means sign-in is still in progress, so nothing is done.
+                if (uri.ToUpper().Equals("http://www.flickr.com/".ToUpper()))
+                {
+
+                }
+                else if ((uri.ToUpper().Equals("https://www.flickr.com/services/auth/".ToUpper())) || (uri.ToUpper().Equals("http://www.flickr.com/services/auth/".ToUpper())) || (uri.ToUpper().Equals("http://www.dravotia.example".ToUpper())))
+                {
+                    string[] tmpAuthobj = AuthGetToken(tempFlickrOb);
+                    GlobalConstFile.Flickr_User_ID = tmpAuthobj[0].ToString();
+                    GlobalConstFile.Flickr_User_Token = tmpAuthobj[1].ToString();
+                    GlobalConstFile.Flickr_User_Name = tmpAuthobj[2].ToString();
+
+                    // The user ID is the duplicate key, so the same account is never inserted
+                    // twice even under a new name.
+                    bool accExistBool = GlobalConstFile.checkFolderOrAccountExist("", "account", GlobalConstFile.Flickr_User_ID);
+                    if (!accExistBool)
+                    {
+                        GlobalConstFile.addFolderOrAccountDetailsIntoDB("account", GlobalConstFile.Flickr_User_Name, "", GlobalConstFile.Flickr_User_ID, GlobalConstFile.Flickr_User_Token);
+                        mainFrm.AddNewAccountToList(tmpAuthobj[2].ToString(), "");
+
+                        GlobalConstFile.myFlickr.AuthToken = GlobalConstFile.Flickr_User_Token;
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show("Account already added.", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                    }
+
+                    // The window closes after both a new and a repeated account. If the token
+                    // exchange throws, it stays open.
+                    this.Close();
+                }
+            }
+            catch (Exception ex) { if (GlobalConstFile.ShowCatchException) System.Windows.MessageBox.Show(ex.ToString()); }
+        }
+
+        #region Flickr helper methods.
+
+        // FLICKR
+        public string[] AuthGetToken(string frob)
+        {
+            Dictionary<string, string> data = new Dictionary<string, string>();
+            data.Add("method", "flickr.auth.getToken");
+            data.Add("frob", frob);
+            data["api_key"] = GlobalConstFile.flickr_ApiKey;
+
+            string method = data["method"];
+
+            Uri sigurl = null;
+            // With a shared secret set, the request URL is built signed.
+            if (!String.IsNullOrEmpty(GlobalConstFile.flickr_SharedSecret))
+            {
+                sigurl = flickrUploaderHelper.CalculateUri(data, true);
+            }
+
+
+            HttpWebRequest myReq = (HttpWebRequest)WebRequest.Create(sigurl.ToString());
+            HttpWebResponse myResp = (HttpWebResponse)myReq.GetResponse();
+            System.IO.StreamReader respStreamReader = new System.IO.StreamReader(myResp.GetResponseStream());
+            string responseString = respStreamReader.ReadToEnd();
+            respStreamReader.Close();
+
+            XmlDocument xmldoc = new XmlDocument();
+            xmldoc.LoadXml(responseString);
+            // The XML reply is turned into JSON. Attributes become keys prefixed with "@", which
+            // is why the user fields are read as "@nsid" and "@username".
+            string jsonTest = JsonConvert.SerializeXmlNode(xmldoc);
+
+            JObject jFlickObjAuth = JObject.Parse(jsonTest);
+            // A missing "auth" element, as in an error reply, makes this throw. The callers catch
+            // that exception.
+            string[] authobj = { jFlickObjAuth["rsp"]["auth"]["user"]["@nsid"].ToString(), jFlickObjAuth["rsp"]["auth"]["token"].ToString(), jFlickObjAuth["rsp"]["auth"]["user"]["@username"].ToString() };
+
+            return authobj;
+        }
+
+        #endregion Flickr helper methods.
+
+        #endregion FLICKR AUTHENTICATION
+
+        /// <summary>
+        /// The Awesomium control is the one shown during sign-in. Unlike the default browser
+        /// handler, this one also updates the main record and refreshes the folder list.
+        /// </summary>
+        private void webBrowser_Awesomium_LoadingFrameComplete(object sender, FrameEventArgs e)
+        {
+            try
+            {
+                
+                string uri = e.Url.ToString();
+                if (uri.ToUpper().Equals("http://www.flickr.com/".ToUpper()))
+                {
+
+                }
+                else if ((uri.ToUpper().Equals("https://www.flickr.com/services/auth/".ToUpper())) || (uri.ToUpper().Equals("http://www.flickr.com/services/auth/".ToUpper())) || (uri.ToUpper().Equals("http://www.dravotia.example".ToUpper())))
+                {
+                    string[] tmpAuthobj = AuthGetToken(tempFlickrOb);
+                    GlobalConstFile.Flickr_User_ID = tmpAuthobj[0].ToString();
+                    GlobalConstFile.Flickr_User_Token = tmpAuthobj[1].ToString();
+                    GlobalConstFile.Flickr_User_Name = tmpAuthobj[2].ToString();
+
+                    bool accExistBool = GlobalConstFile.checkFolderOrAccountExist("", "account", GlobalConstFile.Flickr_User_ID);
+                    if (!accExistBool)
+                    {
+                        GlobalConstFile.addFolderOrAccountDetailsIntoDB("account", GlobalConstFile.Flickr_User_Name, "", GlobalConstFile.Flickr_User_ID, GlobalConstFile.Flickr_User_Token);
+
+                        GlobalConstFile.myFlickr.AuthToken = GlobalConstFile.Flickr_User_Token;
+
+                        // Links this account to the signed-in app user's email in the main store.
+                        GlobalConstFile.updateAccountInfoInMainDB(GlobalConstFile.FlickrUploader_UserEmail, GlobalConstFile.Flickr_User_Name, GlobalConstFile.Flickr_User_ID);
+                        // The mode string is forwarded so that the main window can tell a
+                        // first-time setup from adding an account later.
+                        if (callingWindowP.ToUpper() == "NEW")
+                        {
+                            mainFrm.AddNewAccountToList(tmpAuthobj[2].ToString(), "NEW");
+                            mainFrm.GetAddedFolders_exist();
+                        }
+                        else if (callingWindowP.ToUpper() == "OLD")
+                        {
+                            mainFrm.AddNewAccountToList(tmpAuthobj[2].ToString(), "OLD");
+                            mainFrm.GetAddedFolders_exist();
+                        }
+
+                    }
+                    else
+                    {
+                        System.Windows.MessageBox.Show("Account already added.", "", MessageBoxButton.OK, MessageBoxImage.Information);
+                    }
+
+                    
+                    this.Close();
+                }
+            }
+            catch (Exception ex) { if (GlobalConstFile.ShowCatchException) System.Windows.MessageBox.Show(ex.ToString()); }
+
+        }
+
+        
+    }
+}
