@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows;
 
 using System.Windows.Controls;
@@ -18,6 +20,20 @@ namespace FlickrUploader
         {
             base.OnStartup(e);
 
+            // The local database: its folder, its file and each missing table of schema.sql.
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(GlobalConstFile.flickrUploaderAppDataFolderFileNameDb()));
+                using (StreamReader schema = new StreamReader(typeof(App).Assembly.GetManifestResourceStream("FlickrUploader.schema.sql")))
+                {
+                    mineraSqliteHelper.insertDeleteUpdateQuery(schema.ReadToEnd());
+                }
+            }
+            catch (Exception ex)
+            {
+                if (GlobalConstFile.ShowCatchException)
+                    MessageBox.Show(ex.ToString());
+            }
 
         }
     }

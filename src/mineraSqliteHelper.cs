@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Data.SQLite;
 using System.Data;
@@ -66,6 +67,24 @@ namespace FlickrUploader
                 catch (Exception ex1)
                 {
                     throw ex1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Like the method above, with each value bound to its named parameter in the text.
+        /// </summary>
+        public static int insertDeleteUpdateQuery(string query, Dictionary<string, object> values)
+        {
+            lock (typeof(mineraSqliteHelper))
+            {
+                using (SQLiteConnection cnn = new SQLiteConnection(GlobalConstFile.conForInsert))
+                {
+                    SQLiteCommand cmd = new SQLiteCommand(query, cnn);
+                    foreach (KeyValuePair<string, object> value in values)
+                        cmd.Parameters.AddWithValue(value.Key, value.Value);
+                    cnn.Open();
+                    return cmd.ExecuteNonQuery();
                 }
             }
         }
