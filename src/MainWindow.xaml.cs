@@ -77,6 +77,12 @@ namespace FlickrUploader
             bgw_updateCountInMain.DoWork += new DoWorkEventHandler(bgw_updateCountInMain_DoWork);
             bgw_updateCountInMain.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgw_updateCountInMain_RunWorkerCompleted);
 
+            // The folder watcher's worker: a folder added in this session, before ViewWorkingMainGrid
+            // ever ran, already has a watcher.
+            bgw_checkModifiedDirectory = new BackgroundWorker();
+            bgw_checkModifiedDirectory.DoWork += new DoWorkEventHandler(bgw_checkModifiedDirectory_DoWork);
+            bgw_checkModifiedDirectory.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgw_checkModifiedDirectory_RunWorkerCompleted);
+
                 if(!bgw_putIntoLogEntries.IsBusy)
             bgw_putIntoLogEntries.RunWorkerAsync(" Flickr Uploader Luanching ");
 
