@@ -26,16 +26,13 @@ namespace FlickrNet
     }
 
     /// <summary>
-    /// Flickr answered stat="fail"; Code and the message are those of its err element.
+    /// Flickr answered stat="fail": the message is its err element's code and msg.
     /// </summary>
     public class FlickrApiException : Exception
     {
-        public FlickrApiException(int code, string message) : base(message)
+        public FlickrApiException(string message) : base(message)
         {
-            Code = code;
         }
-
-        public int Code { get; private set; }
     }
 
     public class Flickr
@@ -46,12 +43,12 @@ namespace FlickrNet
 
         public Flickr(string apiKey, string sharedSecret)
         {
-            ApiKey = apiKey;
-            ApiSecret = sharedSecret;
+            this.apiKey = apiKey;
+            this.sharedSecret = sharedSecret;
         }
 
-        public string ApiKey { get; set; }
-        public string ApiSecret { get; set; }
+        private readonly string apiKey;
+        private readonly string sharedSecret;
 
         /// <summary>
         /// Sent with every method call and upload once set.
@@ -164,12 +161,12 @@ namespace FlickrNet
         /// </summary>
         private Dictionary<string, string> Signed(Dictionary<string, string> parameters, bool withToken)
         {
-            parameters["api_key"] = ApiKey;
+            parameters["api_key"] = apiKey;
             if (withToken && !String.IsNullOrEmpty(AuthToken))
             {
                 parameters["auth_token"] = AuthToken;
             }
-            StringBuilder text = new StringBuilder(ApiSecret);
+            StringBuilder text = new StringBuilder(sharedSecret);
             foreach (KeyValuePair<string, string> pair in parameters.OrderBy(p => p.Key, StringComparer.Ordinal))
             {
                 text.Append(pair.Key).Append(pair.Value);
@@ -196,11 +193,7 @@ namespace FlickrNet
             if (rsp.GetAttribute("stat") != "ok")
             {
                 XmlElement err = rsp["err"];
-                if (err == null)
-                {
-                    throw new FlickrApiException(0, reply);
-                }
-                throw new FlickrApiException(Convert.ToInt32(err.GetAttribute("code")), err.GetAttribute("msg"));
+                throw new FlickrApiException(err == null ? reply : err.GetAttribute("code") + ": " + err.GetAttribute("msg"));
             }
             return rsp;
         }
