@@ -83,7 +83,8 @@ namespace FlickrUploader
                     SQLiteCommand cmd = new SQLiteCommand(query, cnn);
                     foreach (KeyValuePair<string, object> value in values)
                         cmd.Parameters.AddWithValue(value.Key, value.Value);
-                    cnn.Open();
+                    if (cnn.State == ConnectionState.Closed)
+                        cnn.Open();
                     return cmd.ExecuteNonQuery();
                 }
             }
