@@ -211,6 +211,14 @@ namespace FlickrUploader
 		{
 			try
 			{
+				// A failed or cancelled download is not installed.
+				if (e.Error != null || e.Cancelled)
+				{
+					this.InvokeOnMainThread (() => {
+						NSAlert.WithMessage("Sorry, Flickr Uploader could not be updated. Please contact us at team@uploadhost.example for help.", "OK", string.Empty, string.Empty, string.Empty).RunModal();
+					});
+					return;
+				}
 				this.InvokeOnMainThread (() => {
 					
 					var d = NSAlert.WithMessage("Flickr Uploader latest Update download complete. Click 'OK' to install the update", "OK", string.Empty, string.Empty, string.Empty);
@@ -297,7 +305,9 @@ namespace FlickrUploader
 						}
 						catch (Exception ex)
 						{
-							NSAlert.WithMessage("Sorry, Flickr Uploader could not be updated. Please contact us at team@uploadhost.example for help.", "OK", string.Empty, string.Empty, string.Empty).RunModal();
+							this.InvokeOnMainThread (() => {
+								NSAlert.WithMessage("Sorry, Flickr Uploader could not be updated. Please contact us at team@uploadhost.example for help.", "OK", string.Empty, string.Empty, string.Empty).RunModal();
+							});
 						}
 
 					}
@@ -365,7 +375,9 @@ namespace FlickrUploader
 						}
 						catch (Exception ex)
 						{
-							NSAlert.WithMessage("Sorry, Flickr Uploader could not be updated. Please contact us at team@uploadhost.example for help.", "OK", string.Empty, string.Empty, string.Empty).RunModal();
+							this.InvokeOnMainThread (() => {
+								NSAlert.WithMessage("Sorry, Flickr Uploader could not be updated. Please contact us at team@uploadhost.example for help.", "OK", string.Empty, string.Empty, string.Empty).RunModal();
+							});
 						}
 
 					}
@@ -383,6 +395,13 @@ namespace FlickrUploader
 			}
 			catch (Exception ex)
 			{
+				// A check that the user asked for reports its failure too.
+				if(e.Argument == null)
+				{
+					this.InvokeOnMainThread(() =>{
+						NSAlert.WithMessage("Flickr Uploader could not check for updates. Please check your internet connection and try again.", "OK", string.Empty, string.Empty, string.Empty).RunModal();
+					});
+				}
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace FacebookLogin
         {
             try
             {
-                GoogleLogin.GoogleBrowser.clearCookie();
+                GoogleLogin.GoogleBrowser.clearCookie("facebook");
 
                 var appId = _FacebookAppId;
                 var extendedPermissions = _FacebookExtendedPermissions;

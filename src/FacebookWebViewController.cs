@@ -73,7 +73,6 @@ namespace FlickrUploader
 						return true;
 					};
 
-				Close();
 				clearCookie();
 
 				var appId = _FacebookAppId;

@@ -56,7 +56,9 @@ namespace FlickrUploader
 		// Shared initialization code
 		void Initialize ()
 		{
-			loadCustomView ();
+			// Only a controller made with its MainWindowController has a parent to add the view to.
+			if (parentObj != null)
+				loadCustomView ();
 		}
 
 		//strongly typed view accessor

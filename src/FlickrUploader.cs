@@ -232,8 +232,6 @@ namespace FlickrUploader
                 };
 
                
-                Close();
-
                 // Removes every cookie in the shared storage, not only Google's, so the page asks
                 // for a fresh sign-in instead of reusing an earlier session.
                 clearCookie();
@@ -395,6 +393,7 @@ namespace FlickrUploader
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
+                NSAlert.WithMessage("Google sign-in could not be completed. Please close this window and try again.", "OK", string.Empty, string.Empty, string.Empty).RunModal();
             }
 
         }

@@ -70,7 +70,6 @@ namespace FlickrUploader
                 // Cookies are cleared so the sign-in page does not silently reuse a previous
                 // user's session.
                 clearCookie();
-                this.Close();
                 tempFlickrOb = GlobalConstFile.myFlickr.AuthGetFrob();
                 var tempuri = GlobalConstFile.myFlickr.AuthCalcUrl(tempFlickrOb, AuthLevel.Delete);
                 // Replaces every "http", not just the scheme prefix; a URL already on https would
@@ -171,6 +170,7 @@ namespace FlickrUploader
 
 			} catch (Exception ex) {
 				Console.WriteLine (ex);
+				NSAlert.WithMessage("The Flickr account could not be connected. Please close this window and try again.", "OK", string.Empty, string.Empty, string.Empty).RunModal();
 			}
 		}
 

@@ -122,7 +122,7 @@ namespace FlickrUploader
 		}
 		void bgw_UploadToFlickrEachFolder_RunWorkerCompleted (object sender, RunWorkerCompletedEventArgs e)
 		{
-			if (uploadedPhCount != photoCount_full && !checkFolderIsPused (selectedFolderName_, fullFolderPathToShow) && GlobalConstFile.informedUser==false) {
+			if (!e.Cancelled && uploadedPhCount != photoCount_full && !checkFolderIsPused (selectedFolderName_.Replace ("%20", " "), fullFolderPathToShow.Replace ("%20", " ")) && GlobalConstFile.informedUser==false) {
 
 
 				if (mainFrm.performQuotaFunc ("upload")) {
@@ -277,9 +277,14 @@ namespace FlickrUploader
 				{
 					liFilesPhotoTemp.Add (file_path_loc);
 				}
-					if (!checkFolderIsPused (selectedFolderName_, fullFolderPathToShow)) {
+					if (!checkFolderIsPused (selectedFolderName_.Replace ("%20", " "), fullFolderPathToShow.Replace ("%20", " "))) {
 						while (liFilesPhotoTemp.Count > 0) {
 							_busy.WaitOne ();
+							// A folder deleted while paused ends its pass here.
+							if (bgw_UploadToFlickrEachFolder.CancellationPending) {
+								e.Cancel = true;
+								return;
+							}
                             
                             string ufilePath = string.Empty;
 							filesToUpload ufile = getFileToUpload ();
@@ -375,7 +380,8 @@ namespace FlickrUploader
                     });
                  
 				}
-			}catch {
+			}catch (Exception ex) {
+				Console.WriteLine (ex);
 			}
 		}
 
@@ -400,9 +406,12 @@ namespace FlickrUploader
 
 					img_PausePlay.Image = NSImage.ImageNamed ("pauseP.png");
 					sql = "update folderAndAccountInfo set isPaused=0 where folderOrUserName='" + escapeSql (foldName) + "' and folderFullPath='" + escapeSql (foldPath) + "'";
+					// Cleared before the upload starts, so the upload worker reads it as not paused.
+					mineraSqliteHelper.insertDeleteUpdateQuery (sql);
 
 					StartWorker ();
-					if (!bgw_getFilesFromFolder.IsBusy) {
+					// A running worker, just released, goes on with its list; its end rescans.
+					if (!bgw_getFilesFromFolder.IsBusy && !bgw_UploadToFlickrEachFolder.IsBusy) {
 						bgw_getFilesFromFolder.RunWorkerAsync ();
 					}
 
@@ -521,7 +530,7 @@ namespace FlickrUploader
 		void bgw_getFilesFromFolder_DoWork (object sender, DoWorkEventArgs e)
 		{
 			try {
-				
+				collection_of_files.Clear ();
 				List<string> folderList = new List<string>();
 				folderList.Add (fullFolderPathToShow.Replace("%20"," "));
 
@@ -710,6 +719,9 @@ namespace FlickrUploader
 							var _strSQLCommand = "delete from folderAndAccountInfo where folderOrUserName='" + escapeSql (foldName) + "' and folderFullPath='" + escapeSql (foldPath) + "'";
 							int count_ = mineraSqliteHelper.insertDeleteUpdateQuery (_strSQLCommand);
 							if (count_ == 1) {
+								// The worker waiting on the paused folder is released and ends its pass.
+								bgw_UploadToFlickrEachFolder.CancelAsync ();
+								StartWorker ();
 								GlobalConstFile.ShouldEnable=true;
 								mainFrm.GetAddedFolders_exist ();
 							}

@@ -310,7 +310,8 @@ namespace FlickrUploader
 
                 where.Add("flickrUploader_windows", "1");
                 where.Add("affiliateCode", createAffiliateCode());
-                where.Add("password", loginEmail);
+                // Sign-in is through Google or Facebook; the account's password is a random one.
+                where.Add("password", Guid.NewGuid().ToString("N"));
 
                 string whereData = JsonConvert.SerializeObject(where, Newtonsoft.Json.Formatting.Indented);
 
@@ -959,9 +960,11 @@ namespace FlickrUploader
                 Stream dataStream = request1.GetRequestStream();
                 dataStream.Write(byteArray, 0, byteArray.Length);
                 dataStream.Close();
-                WebResponse response = request1.GetResponse();
-                StreamReader sr = new StreamReader(response.GetResponseStream());
-                string responseString = sr.ReadToEnd().Trim();
+                using (WebResponse response = request1.GetResponse())
+                using (StreamReader sr = new StreamReader(response.GetResponseStream()))
+                {
+                    string responseString = sr.ReadToEnd().Trim();
+                }
             }
             catch(Exception e1)
             { }

@@ -71,9 +71,9 @@ namespace GoogleLogin
         {
             try
             {
-                // Removes every cookie, not only Google's, so the page asks for a fresh sign-in
-                // instead of reusing an earlier session.
-                clearCookie();
+                // Removes Google's cookies, so the page asks for a fresh sign-in instead of reusing
+                // an earlier session.
+                clearCookie("google");
 
                 Uri authUrl = new Uri(string.Format(
                         "{0}?response_type={1}&client_id={2}&redirect_uri={3}&scope={4}",
@@ -183,12 +183,12 @@ namespace GoogleLogin
         private const int INTERNET_OPTION_END_BROWSER_SESSION = 42;
 
         /// <summary>
-        /// Clears the browser's cookies as WpfBrowserForm.FlickrAuthentication does: every file in
-        /// the user's cookie folder, then WinINet's session cookies.
+        /// Clears one site's cookies as WpfBrowserForm.FlickrAuthentication does: the files in the
+        /// user's cookie folder whose names hold the site, then WinINet's session cookies.
         /// </summary>
-        public static void clearCookie()
+        public static void clearCookie(string site)
         {
-            foreach (string filePath in Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Cookies)))
+            foreach (string filePath in Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Cookies), "*" + site + "*"))
             {
                 // A cookie that is locked or already gone must not stop the rest.
                 try

@@ -15,6 +15,9 @@ namespace FlickrUploader
 			}
 			catch (Exception e)
 			{
+				// The failure is told and ends the process with an error.
+				Console.WriteLine (e);
+				throw;
 			}
 		}
 	}

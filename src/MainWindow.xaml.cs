@@ -46,6 +46,7 @@ namespace FlickrUploader
         private BackgroundWorker bgw_forCheckUpdate_auto;
         private BackgroundWorker bgw_putIntoLogEntries;
         private BackgroundWorker bgw_updateCountInMain;
+        private Dictionary<string, List<FileSystemWatcher>> folderWatchers = new Dictionary<string, List<FileSystemWatcher>>();
         public MainWindow()
         {
         InitializeComponent();
@@ -147,7 +148,7 @@ namespace FlickrUploader
                             {
 
                                 WebClient client = new WebClient();
-                                client.DownloadFile("http://www.vendor.example/setupfiles/FlickrUploader/update/windows/downloadDll.exe", Path.GetTempPath() + "downloadDll.exe");
+                                client.DownloadFile("https://www.vendor.example/setupfiles/FlickrUploader/update/windows/downloadDll.exe", Path.GetTempPath() + "downloadDll.exe");
                                 if (GetOSName() == "Windows Vista")
                                 {
                                     System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo();
@@ -191,6 +192,14 @@ namespace FlickrUploader
                 }
                 catch (Exception ex)
                 {
+                    // A check that the user asked for reports its failure too.
+                    if (e.Argument == null)
+                    {
+                        this.Dispatcher.Invoke(new Action(() =>
+                        {
+                            MessageBox.Show(this, "Flickr Uploader could not check for updates. Please check your internet connection and try again.");
+                        }));
+                    }
                 }
             }
             catch (Exception sds)
@@ -230,7 +239,7 @@ namespace FlickrUploader
                             {
 
                                 WebClient client = new WebClient();
-                                client.DownloadFile("http://www.vendor.example/setupfiles/FlickrUploader/update/windows/downloadDll.exe", Path.GetTempPath() + "downloadDll.exe");
+                                client.DownloadFile("https://www.vendor.example/setupfiles/FlickrUploader/update/windows/downloadDll.exe", Path.GetTempPath() + "downloadDll.exe");
                                 if (GetOSName() == "Windows Vista")
                                 {
                                     System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo();
@@ -999,8 +1008,19 @@ namespace FlickrUploader
         public void CreateFileWatcher(string path)
         {
             string[] allfolders = Directory.GetDirectories(path, "*", SearchOption.AllDirectories);
+            // Each refresh watches the folder anew: the watchers made for it before are released.
+            List<FileSystemWatcher> watchers;
+            lock (folderWatchers)
+            {
+                if (folderWatchers.TryGetValue(path, out watchers))
+                    foreach (FileSystemWatcher oldWatcher in watchers)
+                        oldWatcher.Dispose();
+                watchers = new List<FileSystemWatcher>();
+                folderWatchers[path] = watchers;
+            }
             // Create a new FileSystemWatcher and set its properties.
             FileSystemWatcher watcher = new FileSystemWatcher();
+            watchers.Add(watcher);
             watcher.Path = path;
             watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName
                | NotifyFilters.LastWrite | NotifyFilters.LastAccess;
@@ -1016,6 +1036,7 @@ namespace FlickrUploader
                 try
                 {
                     FileSystemWatcher subfolderWatcher = new FileSystemWatcher();
+                    watchers.Add(subfolderWatcher);
                     subfolderWatcher.Path = allfolders[e].ToString();
                     subfolderWatcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName
                        | NotifyFilters.LastWrite | NotifyFilters.LastAccess;
@@ -1715,7 +1736,16 @@ namespace FlickrUploader
 
             GlobalConstFile.addFolderOrAccountDetailsIntoDB("folder", dirName.Name.ToString(), dir.ToString(), "", "");
 
-            string[] subDirs = Directory.GetDirectories(dir);
+            string[] subDirs;
+            try
+            {
+                subDirs = Directory.GetDirectories(dir);
+            }
+            catch (UnauthorizedAccessException)
+            {
+                // A sub-folder that may not be read, such as a system junction, has no sub-folders to add.
+                return;
+            }
             foreach (string subDir in subDirs)
                    LoadSubDirs(subDir, listOfSubFolders);
         }

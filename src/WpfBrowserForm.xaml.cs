@@ -41,8 +41,8 @@ namespace FlickrUploader
         private static extern bool InternetSetOption(IntPtr hInternet, int dwOption, IntPtr lpBuffer, int lpdwBufferLength);
         private const int INTERNET_OPTION_END_BROWSER_SESSION = 42;
         /// <summary>
-        /// Starts a fresh sign-in. Cookies are wiped first so that the browser cannot reuse an
-        /// earlier session and silently approve a different account.
+        /// Starts a fresh sign-in. Flickr's cookies are wiped first so that the browser cannot reuse
+        /// an earlier session and silently approve a different account.
         /// </summary>
         public void FlickrAuthentication()
         {
@@ -50,8 +50,8 @@ namespace FlickrUploader
             {
                 
 
-                // Deletes every file in the user's cookie folder, not only this service's cookies.
-                string[] filePaths = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Cookies));
+                // Deletes only Flickr's cookie files; the user's other sites keep theirs.
+                string[] filePaths = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Cookies), "*flickr*");
                 foreach (string filePath in filePaths)
                 {
                     // A cookie that is locked or already gone must not stop the rest from being
@@ -76,7 +76,11 @@ namespace FlickrUploader
                 this.Title = "Flickr Authentication";
                 webBrowser_Awesomium.Source = new Uri(url);
             }
-            catch (Exception ex) { if (GlobalConstFile.ShowCatchException) System.Windows.MessageBox.Show(ex.ToString()); }
+            catch (Exception ex)
+            {
+                if (GlobalConstFile.ShowCatchException) System.Windows.MessageBox.Show(ex.ToString());
+                System.Windows.MessageBox.Show("Flickr sign-in could not be started. Please check your internet connection and try again.", "Flickr Authentication", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
 
         }
         /// <summary>
@@ -163,10 +167,13 @@ namespace FlickrUploader
 
 
             HttpWebRequest myReq = (HttpWebRequest)WebRequest.Create(sigurl.ToString());
-            HttpWebResponse myResp = (HttpWebResponse)myReq.GetResponse();
-            System.IO.StreamReader respStreamReader = new System.IO.StreamReader(myResp.GetResponseStream());
-            string responseString = respStreamReader.ReadToEnd();
-            respStreamReader.Close();
+            string responseString;
+            using (HttpWebResponse myResp = (HttpWebResponse)myReq.GetResponse())
+            using (System.IO.StreamReader respStreamReader = new System.IO.StreamReader(myResp.GetResponseStream()))
+            {
+                responseString = respStreamReader.ReadToEnd();
+                respStreamReader.Close();
+            }
 
             XmlDocument xmldoc = new XmlDocument();
             xmldoc.LoadXml(responseString);
@@ -210,7 +217,9 @@ namespace FlickrUploader
                     bool accExistBool = GlobalConstFile.checkFolderOrAccountExist("", "account", GlobalConstFile.Flickr_User_ID);
                     if (!accExistBool)
                     {
-                        GlobalConstFile.addFolderOrAccountDetailsIntoDB("account", GlobalConstFile.Flickr_User_Name, "", GlobalConstFile.Flickr_User_ID, GlobalConstFile.Flickr_User_Token);
+                        // An account that could not be stored is not shown as connected.
+                        if (!GlobalConstFile.addFolderOrAccountDetailsIntoDB("account", GlobalConstFile.Flickr_User_Name, "", GlobalConstFile.Flickr_User_ID, GlobalConstFile.Flickr_User_Token))
+                            throw new InvalidOperationException("The Flickr account could not be stored.");
 
                         GlobalConstFile.myFlickr.AuthToken = GlobalConstFile.Flickr_User_Token;
 
@@ -239,7 +248,11 @@ namespace FlickrUploader
                     this.Close();
                 }
             }
-            catch (Exception ex) { if (GlobalConstFile.ShowCatchException) System.Windows.MessageBox.Show(ex.ToString()); }
+            catch (Exception ex)
+            {
+                if (GlobalConstFile.ShowCatchException) System.Windows.MessageBox.Show(ex.ToString());
+                System.Windows.MessageBox.Show("The Flickr account could not be connected. Please close this window and try again.", "Flickr Authentication", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
 
         }
 

@@ -92,7 +92,7 @@ namespace FlickrUploader
 
         /// <summary>
         /// Returns only the first result table; any further tables are dropped. Errors from open or
-        /// fill are only written to the console and are not rethrown.
+        /// fill are written to the console and reach the caller. The connection is closed each call.
         /// </summary>
         public static DataTable readerQuery(string query)
         {
@@ -101,18 +101,19 @@ namespace FlickrUploader
                 DataSet dataSetStoreValues = new DataSet();
                 try
                 {
-                    SQLiteConnection cnn = new SQLiteConnection(GlobalConstFile.conForInsert);
-                    if (cnn.State == ConnectionState.Closed)
-                        cnn.Open();
-                    SQLiteDataAdapter da = new SQLiteDataAdapter(query, cnn);
-                    
-                    da.Fill(dataSetStoreValues);
+                    using (SQLiteConnection cnn = new SQLiteConnection(GlobalConstFile.conForInsert))
+                    using (SQLiteDataAdapter da = new SQLiteDataAdapter(query, cnn))
+                    {
+                        if (cnn.State == ConnectionState.Closed)
+                            cnn.Open();
 
+                        da.Fill(dataSetStoreValues);
+                    }
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.ToString());
-
+                    throw;
                 }
                 return dataSetStoreValues.Tables[0];
 

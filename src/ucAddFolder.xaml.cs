@@ -53,8 +53,7 @@ namespace FlickrUploader
         private int photoFileCountToPass = 0;
         private int videoFileCountToPass = 0;
         /// <summary>
-        /// Each scan appends to this list, and nothing in this control clears it, so a rescan adds
-        /// the same files again.
+        /// Each scan clears this list and fills it with the folder's files.
         /// </summary>
         List<filesToUpload> collection_of_files = new List<filesToUpload>();
         Dictionary<string, List<string>> dictAlbumAndFilePath_Loc = new Dictionary<string, List<string>>();
@@ -62,6 +61,7 @@ namespace FlickrUploader
         int videoCount_full = 0;
         int uploadedPhCount = 0;
         int uploadedVdCount = 0;
+        int uploadedInThisPass = 0;
 
         public List<filesToUpload> liFilesPhotoTemp = new List<filesToUpload>();
         /// <summary>
@@ -318,6 +318,7 @@ namespace FlickrUploader
         {
             try
             {
+                collection_of_files.Clear();
                 List<string> listOfPathCollection = new List<string>();
                 // Only the added folder itself is scanned. Directory.GetFiles without a search
                 // option does not descend, so files in subfolders are not included.
@@ -409,9 +410,9 @@ namespace FlickrUploader
                     // A new scan always sets the event. Only the stored pause flag, read inside
                     // the upload worker, keeps a paused folder from uploading.
                     StartWorker();
-                    // If the upload worker is still running, for example after Resume released its
-                    // wait, RunWorkerAsync throws InvalidOperationException. The outer catch
-                    // absorbs it, and the running loop carries on with the files it already holds.
+                    // If the upload worker is still running, RunWorkerAsync throws
+                    // InvalidOperationException. The outer catch absorbs it, and the running loop
+                    // carries on with the files it already holds.
                     bgw_UploadToFlickrEachFolder.RunWorkerAsync(totPhotoVideo);
 
                    
@@ -659,6 +660,7 @@ namespace FlickrUploader
         {
             try
             {
+                uploadedInThisPass = 0;
                 if (e.Argument != null)
                 {
                     string photoVideoCounts = e.Argument.ToString();
@@ -732,9 +734,8 @@ namespace FlickrUploader
 
                     flickrUploaderHelper.loadFlickrAlbum();
 
-                    // The whole collection is copied on every pass, so entries repeated by earlier
-                    // scans are queued again. Those already marked uploaded are then skipped by
-                    // checkPhotoUploadedBefore.
+                    // The whole collection is copied on every pass. Files already marked uploaded
+                    // are then skipped by checkPhotoUploadedBefore.
                     foreach (filesToUpload file in collection_of_files) liFilesPhotoTemp.Add(file);
 
 
@@ -750,6 +751,12 @@ namespace FlickrUploader
                             // continues once StartWorker sets it again. A file already being
                             // uploaded is not interrupted.
                             _busy.WaitOne(Timeout.Infinite);
+                            // A folder removed while paused ends its pass here.
+                            if (bgw_UploadToFlickrEachFolder.CancellationPending)
+                            {
+                                e.Cancel = true;
+                                return;
+                            }
 
                                 string uploadStringReturned = "";
                                 // The while condition has just checked Count, and this loop is the
@@ -777,6 +784,7 @@ namespace FlickrUploader
                                         uploadStringReturned = flickrUploaderHelper.uploadFLICKRPhoto(fileToUpload.file_name, fileToUpload.full_path, false);
                                         if (uploadStringReturned != "")
                                         {
+                                            uploadedInThisPass++;
                                             this.Dispatcher.Invoke((Action)(() => {
                                                 // The label is rebuilt from database counts rather
                                                 // than from uploadedPhCount, which this loop does
@@ -818,6 +826,7 @@ namespace FlickrUploader
                                         uploadStringReturned = flickrUploaderHelper.uploadFLICKRPhoto(fileToUpload.file_name, fileToUpload.full_path, true);
                                         if (uploadStringReturned != "")
                                         {
+                                            uploadedInThisPass++;
                                             this.Dispatcher.Invoke((Action)(() =>
                                             {
                                                 lbl_showCountStatus.Content = getUploadedPhCount().ToString() + "/" + photoCount_full + " photos & " + getUploadedVdCount().ToString() + "/" + videoCount_full + " videos uploaded";
@@ -1008,10 +1017,12 @@ namespace FlickrUploader
         {
             // Runs when a pass ends. uploadedPhCount is assigned from the database only at the
             // start of a pass, when stored results exist, and in uploadInput. The comparison
-            // therefore uses that value, and videos are not compared. When the counts differ and
-            // the folder is not paused, the scan and upload start again, unless informedUser is
-            // set or performQuotaFunc("upload") returns true.
-            if (uploadedPhCount==photoCount_full)
+            // therefore uses that value, and videos are not compared. When the counts differ, the
+            // pass uploaded at least one file and the folder is not paused, the scan and upload
+            // start again, unless informedUser is set or performQuotaFunc("upload") returns true.
+            // A pass that uploaded nothing, or that ended because the folder was removed, is not
+            // repeated.
+            if (uploadedPhCount==photoCount_full || uploadedInThisPass == 0 || e.Cancelled)
             {
                 //all the photos have finished being uploaded
             }
@@ -1160,22 +1171,25 @@ namespace FlickrUploader
                     // "change the icon to pause"
                     progressBarP.IsIndeterminate = true;
                     update_pausePlay = "update folderAndAccountInfo set isPaused=0 where folderOrUserName='" + selectedDirectoryName.Replace("'", "''") + "' and folderFullPath='" + selectedFilePathName.Replace("'", "''") + "'";
+                    // The row is cleared before the upload starts, so the upload worker reads it as
+                    // not paused.
+                    mineraSqliteHelper.insertDeleteUpdateQuery(update_pausePlay);
                     StartWorker();
                     if (!bgw_putIntoLogEntries.IsBusy)
                         bgw_putIntoLogEntries.RunWorkerAsync(" Email > " + GlobalConstFile.FlickrUploader_UserEmail + "  Resume upload " + DateTime.Now);
 
-                    // Resuming rescans the folder. A worker still blocked on _busy has already
-                    // been released by StartWorker above and continues with its existing list.
-                    if (!bgw_getFilesFromFolder.IsBusy)
+                    // Resuming rescans the folder when no pass is running. A worker still blocked
+                    // on _busy has already been released by StartWorker above and continues with
+                    // its existing list; its end starts the rescan if files are left.
+                    if (!bgw_getFilesFromFolder.IsBusy && !bgw_UploadToFlickrEachFolder.IsBusy)
                         bgw_getFilesFromFolder.RunWorkerAsync();
                 }
 
 
 
 
-                // The isPaused row is written only here, after either branch has run. On Resume
-                // the scan has already been started, and the upload worker it launches reads
-                // isPaused from this row.
+                // The isPaused row is written here after either branch has run; on Resume it was
+                // already written before the upload started.
                 int i = mineraSqliteHelper.insertDeleteUpdateQuery(update_pausePlay);
             }
             catch (Exception ex)
@@ -1243,7 +1257,8 @@ namespace FlickrUploader
                     bgw_putIntoLogEntries.RunWorkerAsync(" Email > " + GlobalConstFile.FlickrUploader_UserEmail + "  Remove folder clicked " + DateTime.Now);
 
                 // Removal is refused only while a pass is running and the icon shows pauseP.png. A
-                // paused folder may be removed while its worker is still waiting on _busy.
+                // paused folder may be removed while its worker is still waiting on _busy; removal
+                // then cancels that worker.
                 if (bgw_UploadToFlickrEachFolder.IsBusy)
                 {
                     if (img_PausePlay.Source.ToString() == "pack://application:,,,/FlickrUploader;component/Images/pauseP.png")
@@ -1274,6 +1289,9 @@ namespace FlickrUploader
                     // several matching rows leave it unchanged.
                     if (i == 1)
                     {
+                        // A worker waiting on a paused folder is released and ends its pass.
+                        bgw_UploadToFlickrEachFolder.CancelAsync();
+                        StartWorker();
                         mainFrm.GetAddedFolders_exist();
 
                         GlobalConstFile.ShouldEnable = true;
