@@ -175,6 +175,7 @@ namespace GoogleLogin
             {
                 if (GlobalConstFile.ShowCatchException)
                     MessageBox.Show(ex.ToString());
+                MessageBox.Show("Google sign-in could not be completed. Please close this window and try again.");
             }
         }
 
