@@ -289,7 +289,7 @@ namespace FlickrUploader
                             string ufilePath = string.Empty;
 							filesToUpload ufile = getFileToUpload ();
 
-							if (GlobalConstFile.dictAlbum_Flickr.ContainsKey (ufile.file_name)) {
+							if (GlobalConstFile.dictAlbum_Flickr.ContainsKey (ufile.album_name)) {
 								//duplicates record checking before uploading
 									if (!checkPhotoUploadedBefore (ufile.full_path, GlobalConstFile.Flickr_User_ID)) {
 
@@ -299,7 +299,7 @@ namespace FlickrUploader
 										break;
 									}
 
-									ufilePath = flickrUploaderHelper.uploadFLICKRPhoto (ufile.file_name, ufile.full_path, false);
+									ufilePath = flickrUploaderHelper.uploadFLICKRPhoto (ufile.album_name, ufile.full_path, false);
 
 									if (ufilePath != string.Empty) {
 
@@ -322,7 +322,7 @@ namespace FlickrUploader
 											setTickToGreen ();
 											break;
 										}
-									ufilePath = flickrUploaderHelper.uploadFLICKRPhoto (ufile.file_name, ufile.full_path, true);
+									ufilePath = flickrUploaderHelper.uploadFLICKRPhoto (ufile.album_name, ufile.full_path, true);
 
 									if (ufilePath != string.Empty) {
 									this.InvokeOnMainThread (delegate {

@@ -764,10 +764,10 @@ namespace FlickrUploader
                                 filesToUpload fileToUpload = getFileToUpload();
                            
 
-                                 // The entry's file_name is looked up among album titles. When no
+                                 // The entry's album_name is looked up among album titles. When no
                                  // album matches, the upload call below passes true as its third
                                  // argument instead of false.
-                                 if (GlobalConstFile.dictAlbum_Flickr.ContainsKey(fileToUpload.file_name))
+                                 if (GlobalConstFile.dictAlbum_Flickr.ContainsKey(fileToUpload.album_name))
                                 {
                                 
                                        
@@ -781,7 +781,7 @@ namespace FlickrUploader
                                     {
                                          
 
-                                        uploadStringReturned = flickrUploaderHelper.uploadFLICKRPhoto(fileToUpload.file_name, fileToUpload.full_path, false);
+                                        uploadStringReturned = flickrUploaderHelper.uploadFLICKRPhoto(fileToUpload.album_name, fileToUpload.full_path, false);
                                         if (uploadStringReturned != "")
                                         {
                                             uploadedInThisPass++;
@@ -823,7 +823,7 @@ namespace FlickrUploader
                                         {
              
 
-                                        uploadStringReturned = flickrUploaderHelper.uploadFLICKRPhoto(fileToUpload.file_name, fileToUpload.full_path, true);
+                                        uploadStringReturned = flickrUploaderHelper.uploadFLICKRPhoto(fileToUpload.album_name, fileToUpload.full_path, true);
                                         if (uploadStringReturned != "")
                                         {
                                             uploadedInThisPass++;
