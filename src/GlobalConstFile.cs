@@ -489,72 +489,70 @@ namespace FlickrUploader
 
         public static string httpResponseFun(string op, string ml, string tb, string whereData, string selectData)
         {
-            StreamReader reader1 = null;
+            StreamReader reader = null;
 
-            Stream receiveStream1 = null;
+            Stream dataStream = null;
 
-            WebResponse httpResponseMainInternet1 = null;
+            WebResponse response = null;
 
-            // Create a dataToBeUpdated string.
+            // Create the POST data.
 
-            string dataReceived = mineraKey + "&op=" + op + "&ml=" + ml + "&tb=" + tb + "&data=" + System.Web.HttpUtility.UrlEncode(selectData) + "&wh=" + System.Web.HttpUtility.UrlEncode(whereData);
+            string postData = mineraKey + "&op=" + op + "&ml=" + ml + "&tb=" + tb + "&data=" + System.Web.HttpUtility.UrlEncode(selectData) + "&wh=" + System.Web.HttpUtility.UrlEncode(whereData);
 
-            dataReceived = dataReceived + "&mineraVersion=" + "";
+            postData = postData + "&mineraVersion=" + "";
 
             string receivedData = "";
             try
             {
                 // Create a request using a URL that can receive a post.
 
-                WebRequest request11 = WebRequest.Create(mineraEndpoint);
+                WebRequest request = WebRequest.Create(mineraEndpoint);
 
                 // Set the Method property of the request to POST.
 
-                request11.Method = "POST";
+                request.Method = "POST";
 
-                // Create POST data and convert it to a byte array.
-
-                string postData = dataReceived;
+                // Convert the POST data to a byte array.
 
                 byte[] byteArray = Encoding.UTF8.GetBytes(postData);
 
                 // Set the ContentType property of the WebRequest.
 
-                request11.ContentType = "application/x-www-form-urlencoded";
+                request.ContentType = "application/x-www-form-urlencoded";
 
                 // Set the ContentLength property of the WebRequest.
 
-                request11.ContentLength = byteArray.Length;
+                request.ContentLength = byteArray.Length;
 
                 // Get the request datastream.
 
-                receiveStream1 = request11.GetRequestStream();
+                dataStream = request.GetRequestStream();
 
                 // Write the data to the request datastream.
 
-                receiveStream1.Write(byteArray, 0, byteArray.Length);
+                dataStream.Write(byteArray, 0, byteArray.Length);
 
-                receiveStream1.Close();
+                dataStream.Close();
 
                 // Get the response.
 
-                httpResponseMainInternet1 = request11.GetResponse();
+                response = request.GetResponse();
 
                 // Display the status.
 
-                Console.WriteLine(((HttpWebResponse)httpResponseMainInternet1).StatusDescription);
+                Console.WriteLine(((HttpWebResponse)response).StatusDescription);
 
                 // Get httpResponse datastream content
 
-                receiveStream1 = httpResponseMainInternet1.GetResponseStream();
+                dataStream = response.GetResponseStream();
 
                 // Open the stream using a StreamReader for easy access.
 
-                reader1 = new StreamReader(receiveStream1);
+                reader = new StreamReader(dataStream);
 
                 // Read the content.
 
-                receivedData = reader1.ReadToEnd();
+                receivedData = reader.ReadToEnd();
                 Console.WriteLine(receivedData);
 
                 return receivedData;
@@ -566,14 +564,14 @@ namespace FlickrUploader
             }
             finally
             {
-                if (reader1 != null)
-                    reader1.Close();
+                if (reader != null)
+                    reader.Close();
 
-                if (receiveStream1 != null)
-                    receiveStream1.Close();
+                if (dataStream != null)
+                    dataStream.Close();
 
-                if (httpResponseMainInternet1 != null)
-                    httpResponseMainInternet1.Close();
+                if (response != null)
+                    response.Close();
             }
         }
 
@@ -952,15 +950,15 @@ namespace FlickrUploader
         {
             try
             {
-                WebRequest request1 = WebRequest.Create("https://webhook.logentries.com/noformat/logs/" + token);
-                request1.ContentType = "application/x-www-form-urlencoded";
-                request1.Method = "POST";
+                WebRequest request = WebRequest.Create("https://webhook.logentries.com/noformat/logs/" + token);
+                request.ContentType = "application/x-www-form-urlencoded";
+                request.Method = "POST";
                 byte[] byteArray = Encoding.ASCII.GetBytes(message);
-                request1.ContentLength = byteArray.Length;
-                Stream dataStream = request1.GetRequestStream();
+                request.ContentLength = byteArray.Length;
+                Stream dataStream = request.GetRequestStream();
                 dataStream.Write(byteArray, 0, byteArray.Length);
                 dataStream.Close();
-                using (WebResponse response = request1.GetResponse())
+                using (WebResponse response = request.GetResponse())
                 using (StreamReader sr = new StreamReader(response.GetResponseStream()))
                 {
                     string responseString = sr.ReadToEnd().Trim();
