@@ -37,7 +37,7 @@ namespace FlickrUploader
         private BackgroundWorker bgw_uploadPhoto;
         private BackgroundWorker bgw_checkModifiedDirectory;
         System.Windows.Forms.NotifyIcon notify;
-        System.Windows.Forms.ContextMenuStrip trayMenu1 = new System.Windows.Forms.ContextMenuStrip();
+        System.Windows.Forms.ContextMenuStrip trayMenu = new System.Windows.Forms.ContextMenuStrip();
         BackgroundWorker bgw_OnAppStart;
         static string mineraKey = "key=YOUR_API_KEY";
         static string mineraEndpoint = "https://api.vendor.example/json_api.php";
@@ -103,9 +103,8 @@ namespace FlickrUploader
         {
             try
             {
-                var tok = GlobalConstFile.token_log_flickr;
                 string msg = e.Argument.ToString();
-                GlobalConstFile.postToLogentries(tok, msg);
+                GlobalConstFile.postToLogentries(GlobalConstFile.token_log_flickr, msg);
             }
             catch (Exception w)
             {
@@ -127,14 +126,12 @@ namespace FlickrUploader
 
                     HttpWebResponse response = (HttpWebResponse)http.GetResponse();
                     var stream = new StreamReader(response.GetResponseStream());
-                    string installedVersion = "";
                     string getVersion = stream.ReadToEnd().ToString();
                     string getActualVersion=getVersion;
                     getVersion = getVersion.Replace(".", "");
                     stream.Close();
 
                     string appVersion = ConfigurationManager.AppSettings["installVersion"].ToString();
-                    installedVersion = appVersion;
                     appVersion = appVersion.Replace(".", "");
                     string buildVersion = ConfigurationManager.AppSettings["buildVersion"].ToString();
                     appVersion = appVersion + buildVersion;
@@ -218,14 +215,12 @@ namespace FlickrUploader
 
                     HttpWebResponse response = (HttpWebResponse)http.GetResponse();
                     var stream = new StreamReader(response.GetResponseStream());
-                    string installedVersion = "";
                     string getVersion = stream.ReadToEnd().ToString();
                     string getActualVersion = getVersion;
                     getVersion = getVersion.Replace(".", "");
                     stream.Close();
 
                     string appVersion = ConfigurationManager.AppSettings["installVersion"].ToString();
-                    installedVersion = appVersion;
                     appVersion = appVersion.Replace(".", "");
                     string buildVersion = ConfigurationManager.AppSettings["buildVersion"].ToString();
                     appVersion = appVersion + buildVersion;
@@ -692,8 +687,7 @@ namespace FlickrUploader
                 string selectData = JsonConvert.SerializeObject(diData, Newtonsoft.Json.Formatting.Indented);
                 string httpRes = httpResponseFun("update", "0", tblName, whereData, selectData);
 
-                JObject json = JObject.Parse(httpRes);
-                return json;
+                return JObject.Parse(httpRes);
             }
             catch (Exception u)
             {
@@ -704,7 +698,7 @@ namespace FlickrUploader
         public static string httpResponseFun(string op, string ml, string tb, string whereData, string selectData)
         {
             StreamReader reader = null;
-            Stream writer = null;
+            Stream dataStream = null;
             WebResponse response = null;
             string data =
 
@@ -720,21 +714,20 @@ namespace FlickrUploader
             {
                 WebRequest request = WebRequest.Create(mineraEndpoint);
                 request.Method = "POST";
-                String str = data;
-                byte[] postBytes = Encoding.UTF8.GetBytes(str);
+                byte[] postBytes = Encoding.UTF8.GetBytes(data);
 
                 request.ContentType = "application/x-www-form-urlencoded";
                 request.ContentLength = postBytes.Length;
-               writer =  request.GetRequestStream();
-               writer.Write(postBytes, 0, postBytes.Length);
-                writer.Close();
+               dataStream =  request.GetRequestStream();
+               dataStream.Write(postBytes, 0, postBytes.Length);
+                dataStream.Close();
 
                response = request.GetResponse();
 
 
                 Console.WriteLine(((HttpWebResponse)response).StatusDescription);
-               writer = response.GetResponseStream();
-               reader = new StreamReader(writer);
+               dataStream = response.GetResponseStream();
+               reader = new StreamReader(dataStream);
  
                 resultText = reader.ReadToEnd();
                 Console.WriteLine(resultText);
@@ -749,7 +742,7 @@ namespace FlickrUploader
             finally
             {
                 if (reader != null) reader.Close();
-                if (writer != null) writer.Close();
+                if (dataStream != null) dataStream.Close();
                 if (response != null) response.Close();
             }
         }
@@ -781,11 +774,11 @@ namespace FlickrUploader
             System.Drawing.Image update = Properties.Resources.updates;
             System.Drawing.Image aboutus = Properties.Resources.backupinfo;
 
-            trayMenu1.Items.Add("Open Flickr Uploader", open).Click += new EventHandler(showMainWindow);
-            trayMenu1.Items.Add("Check Update",update).Click+=new EventHandler(CheckUpdate);
-            trayMenu1.Items.Add("About Us", aboutus).Click += new EventHandler(AboutUs);
-            trayMenu1.Items.Add("Quit",quite).Click += new EventHandler(shutDownApplication);
-            notify.ContextMenuStrip = trayMenu1;
+            trayMenu.Items.Add("Open Flickr Uploader", open).Click += new EventHandler(showMainWindow);
+            trayMenu.Items.Add("Check Update",update).Click+=new EventHandler(CheckUpdate);
+            trayMenu.Items.Add("About Us", aboutus).Click += new EventHandler(AboutUs);
+            trayMenu.Items.Add("Quit",quite).Click += new EventHandler(shutDownApplication);
+            notify.ContextMenuStrip = trayMenu;
         }
 
         private void AboutUs(object sender, EventArgs e)
@@ -942,7 +935,7 @@ namespace FlickrUploader
         {
             try
             {
-                DataTable tb_existOrNot = new DataTable();
+                DataTable tb_existOrNot;
 
                 this.Dispatcher.Invoke(new Action(() =>
                     {
@@ -1089,7 +1082,7 @@ namespace FlickrUploader
                     }));
 
 
-                DataTable tb_existOrNot = new DataTable();
+                DataTable tb_existOrNot;
                 string query = "select folderOrUserName,userAccountId,token from folderAndAccountInfo where folderOrAccount='account'";
 
                 tb_existOrNot = mineraSqliteHelper.readerQuery(query);
@@ -1152,9 +1145,9 @@ namespace FlickrUploader
             {
                 if (!CheckAlreadyOneAccountConnected())
                 {
-                    WpfBrowserForm a1 = new WpfBrowserForm(this, "old");
-                    a1.FlickrAuthentication();
-                    a1.Show();
+                    WpfBrowserForm flickrBrowser = new WpfBrowserForm(this, "old");
+                    flickrBrowser.FlickrAuthentication();
+                    flickrBrowser.Show();
                 }
                 else
                 {
@@ -1468,10 +1461,10 @@ namespace FlickrUploader
 
 
                 string httpRes = httpResponseFun("select", "0", "singleUploader_accountDetails", whereData, selectData);
-                string xjh = httpRes.Replace("{\"status\":\"success\",\"data\":", string.Empty);
-                string tryj = xjh.Remove(xjh.Length - 1, 1);
+                string responseWithoutStatus = httpRes.Replace("{\"status\":\"success\",\"data\":", string.Empty);
+                string rowsJson = responseWithoutStatus.Remove(responseWithoutStatus.Length - 1, 1);
 
-                DataTable dtGetFreeUser = Newtonsoft.Json.JsonConvert.DeserializeObject<DataTable>(tryj);
+                DataTable dtGetFreeUser = Newtonsoft.Json.JsonConvert.DeserializeObject<DataTable>(rowsJson);
 
                 if (dtGetFreeUser.Rows.Count > 0)
                 {
@@ -1835,9 +1828,9 @@ namespace FlickrUploader
                 {
                     if (!bgw_putIntoLogEntries.IsBusy)
                         bgw_putIntoLogEntries.RunWorkerAsync(" Email > " + GlobalConstFile.FlickrUploader_UserEmail + " Flickr account button clicked " + DateTime.Now);
-                    WpfBrowserForm a1 = new WpfBrowserForm(this, "new");
-                    a1.FlickrAuthentication();
-                    a1.Show();
+                    WpfBrowserForm flickrBrowser = new WpfBrowserForm(this, "new");
+                    flickrBrowser.FlickrAuthentication();
+                    flickrBrowser.Show();
                 }
                 else
                 {
@@ -1920,9 +1913,9 @@ namespace FlickrUploader
                 {
                     if (!bgw_putIntoLogEntries.IsBusy)
                         bgw_putIntoLogEntries.RunWorkerAsync(" Email > " + GlobalConstFile.FlickrUploader_UserEmail + " Flickr account button clicked on mainPage " + DateTime.Now);
-                    WpfBrowserForm a1 = new WpfBrowserForm(this, "old");
-                    a1.FlickrAuthentication();
-                    a1.Show();
+                    WpfBrowserForm flickrBrowser = new WpfBrowserForm(this, "old");
+                    flickrBrowser.FlickrAuthentication();
+                    flickrBrowser.Show();
                 }
                 else
                 {
@@ -2023,15 +2016,13 @@ namespace FlickrUploader
         private void loadMYaccountTab()
         {
             DataTable tb;
-            string loginEmail_mineraUser = "";
+            string query_userInfo = "";
 
             try
             {
-                loginEmail_mineraUser = "select loginEmail,userInfo_Ts from userInfo";
+                query_userInfo = "select loginEmail,userInfo_Ts from userInfo";
 
-                tb = new DataTable();
-
-                tb = mineraSqliteHelper.readerQuery(loginEmail_mineraUser);
+                tb = mineraSqliteHelper.readerQuery(query_userInfo);
 
                 if (tb.Rows.Count > 0)
                 {
@@ -2047,17 +2038,17 @@ namespace FlickrUploader
 
                 string query_picCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='photo' and photoId <>'' and photosetId<>''";
 
-                object objRes = mineraSqliteHelper.scalarQuery(query_picCount);
+                object objPhotoCount = mineraSqliteHelper.scalarQuery(query_picCount);
 
                 string query_vidCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='video' and photoId <>'' and photosetId<>''";
 
-                object objRes1 = mineraSqliteHelper.scalarQuery(query_vidCount);
+                object objVideoCount = mineraSqliteHelper.scalarQuery(query_vidCount);
 
-                if (objRes != null)
+                if (objPhotoCount != null)
                 {
                     this.Dispatcher.Invoke(new Action(() =>
                        {
-                           int totalPhotoCount = Convert.ToInt32(objRes);
+                           int totalPhotoCount = Convert.ToInt32(objPhotoCount);
 
 
                            txb_totalPhotoBacked.Text = totalPhotoCount.ToString("0,0", System.Globalization.CultureInfo.InvariantCulture);
@@ -2074,11 +2065,11 @@ namespace FlickrUploader
 
                 }
 
-                if (objRes1 != null)
+                if (objVideoCount != null)
                 {
                     this.Dispatcher.Invoke(new Action(() =>
                     {
-                        int totalVideoCount = Convert.ToInt32(objRes1);
+                        int totalVideoCount = Convert.ToInt32(objVideoCount);
                         txb_totalVideoBacked.Text = totalVideoCount.ToString("0,0", System.Globalization.CultureInfo.InvariantCulture);
                     }));
                 }
