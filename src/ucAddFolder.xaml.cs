@@ -81,7 +81,6 @@ namespace FlickrUploader
                 mainFrm = MainLoc;
                 
                 isNewFolder = IsNewFolder;
-                progressBarP = new ProgressBar();
                 progressBarP = progressBarForUpload;
 
                 // Every new folder control overwrites this shared reference, so the global handle
@@ -92,28 +91,28 @@ namespace FlickrUploader
                 selectedFolderName_ = FolderName;
                 fullFolderPathToShow = fullPath;
 
-                this.Dispatcher.Invoke((Action)(() =>
+                this.Dispatcher.Invoke(() =>
                 {
                     lbl_folderName.Text = FolderName;
                     lbl_folderName.ToolTip = fullFolderPathToShow;
 
-                }));
+                });
 
                 // Equivalent to testing isPaused directly. pauseP.png is the XAML default, so the
                 // else branch matters only if the source already shows play.png.
                 if (isPaused.ToString().ToUpper() == "TRUE")
                 {
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                     {
                         img_PausePlay.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/FlickrUploader;component/Images/play.png"));
-                    }));
+                    });
                 }
                 else if (img_PausePlay.Source.ToString() == "pack://application:,,,/FlickrUploader;component/Images/play.png")
                 {
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                     {
                     img_PausePlay.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/FlickrUploader;component/Images/pauseP.png")); 
-                    }));
+                    });
                 }
                 
                 //**********************************getting the file from the folder
@@ -348,10 +347,10 @@ namespace FlickrUploader
                                     {
                                         try
                                         {
-                                            this.Dispatcher.Invoke((Action)(() =>
+                                            this.Dispatcher.Invoke(() =>
                                             {
                                                 lbl_showCountStatus.Content = "initializing upload...";
-                                            }));
+                                            });
 
                                             string extensionOfFiles = Path.GetExtension(file);
                                             // The extension match ignores case. Files of any other
@@ -460,9 +459,9 @@ namespace FlickrUploader
         {
             try
             {
-                string queryToCheckPhotoSuccUploaded1 = "select filePath from uploadStatus where filePath='" + filePath.Replace("'","''") + "' and userId='"+(userId ?? "").Replace("'", "''")+"' and uploaded='1'";
-                object o1 = mineraSqliteHelper.scalarQuery(queryToCheckPhotoSuccUploaded1);
-                if (o1 != null)
+                string queryToCheckPhotoSuccUploaded = "select filePath from uploadStatus where filePath='" + filePath.Replace("'","''") + "' and userId='"+(userId ?? "").Replace("'", "''")+"' and uploaded='1'";
+                object objUploaded = mineraSqliteHelper.scalarQuery(queryToCheckPhotoSuccUploaded);
+                if (objUploaded != null)
                 {
                     //  if users have already succesfully backed up this file
                     return true;
@@ -511,10 +510,10 @@ namespace FlickrUploader
                         if (!bgw_putIntoLogEntries.IsBusy)
                             bgw_putIntoLogEntries.RunWorkerAsync(" Email > " + GlobalConstFile.FlickrUploader_UserEmail + " uploaded photo count > " + uploadedPhCount + "/" + photoCount_full + DateTime.Now);
 
-                        this.Dispatcher.Invoke((Action)(() =>
+                        this.Dispatcher.Invoke(() =>
                         {
                             lbl_showCountStatus.Content = uploadedPhCount + "/" + photoCount_full + " photos & " + uploadedVdCount + "/" + videoCount_full + " videos uploaded";
-                        }));
+                        });
 
                         mainFrm.GetTotalBackedUpFiles();
 
@@ -525,11 +524,11 @@ namespace FlickrUploader
                         if (!bgw_putIntoLogEntries.IsBusy)
                             bgw_putIntoLogEntries.RunWorkerAsync(" Email > " + GlobalConstFile.FlickrUploader_UserEmail + " uploaded photo count > " + uploadedVdCount + "/" + videoCount_full + DateTime.Now);
 
-                        this.Dispatcher.Invoke((Action)(() =>
+                        this.Dispatcher.Invoke(() =>
                         {
 
                             lbl_showCountStatus.Content = uploadedPhCount + "/" + photoCount_full + " photos & " + uploadedVdCount + "/" + videoCount_full + " videos uploaded";
-                        }));
+                        });
 
                         mainFrm.GetTotalBackedUpFiles();
                     }
@@ -679,40 +678,40 @@ namespace FlickrUploader
                     // Restores the counters from stored upload results before uploading, so a
                     // resumed folder shows its earlier progress instead of starting at 0. Only
                     // entries with both a photoId and a photosetId are counted.
-                    string info = "select count(filePath) from uploadStatus where uploaded='1' and uploadedInFolder='" + selectedFolderName_.Replace("'", "''") + "'";
-                    object obInfo = mineraSqliteHelper.scalarQuery(info);
-                    int countOfAll = Convert.ToInt32(obInfo);
+                    string queryUploadedCount = "select count(filePath) from uploadStatus where uploaded='1' and uploadedInFolder='" + selectedFolderName_.Replace("'", "''") + "'";
+                    object objUploadedCount = mineraSqliteHelper.scalarQuery(queryUploadedCount);
+                    int countOfAll = Convert.ToInt32(objUploadedCount);
                     if (countOfAll > 0)
                     {
                         string queryUploadPhotoCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='photo' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + selectedFolderName_.Replace("'", "''") + "'";
-                        object obj = mineraSqliteHelper.scalarQuery(queryUploadPhotoCount);
+                        object objPhotoCount = mineraSqliteHelper.scalarQuery(queryUploadPhotoCount);
 
                         string queryUploadVideoCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='video' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + selectedFolderName_.Replace("'", "''") + "'";
-                        object obj1 = mineraSqliteHelper.scalarQuery(queryUploadVideoCount);
-                        if (obj != null)
+                        object objVideoCount = mineraSqliteHelper.scalarQuery(queryUploadVideoCount);
+                        if (objPhotoCount != null)
                         {
-                            this.Dispatcher.Invoke((Action)(() =>
+                            this.Dispatcher.Invoke(() =>
                             {
-                                int value = Convert.ToInt32(obj);
+                                int value = Convert.ToInt32(objPhotoCount);
                                 uploadedPhCount = value;
                                 lbl_showCountStatus.Content = uploadedPhCount + "/" + photoCount_full + " photos & " + uploadedVdCount + "/" + videoCount_full + " videos uploaded";
 
-                            }));
+                            });
 
 
                         }
 
-                        if (obj1 != null)
+                        if (objVideoCount != null)
                         {
-                            this.Dispatcher.Invoke((Action)(() =>
+                            this.Dispatcher.Invoke(() =>
                             {
 
-                                int value = Convert.ToInt32(obj1);
+                                int value = Convert.ToInt32(objVideoCount);
                                 uploadedVdCount = value;
                                 lbl_showCountStatus.Content = uploadedPhCount + "/" + photoCount_full + " photos & " + uploadedVdCount + "/" + videoCount_full + " videos uploaded";
 
 
-                            }));
+                            });
                         }
                     }
 
@@ -785,13 +784,13 @@ namespace FlickrUploader
                                         if (uploadStringReturned != "")
                                         {
                                             uploadedInThisPass++;
-                                            this.Dispatcher.Invoke((Action)(() => {
+                                            this.Dispatcher.Invoke(() => {
                                                 // The label is rebuilt from database counts rather
                                                 // than from uploadedPhCount, which this loop does
                                                 // not change.
                                                 lbl_showCountStatus.Content = getUploadedPhCount().ToString() + "/" + photoCount_full + " photos & " + getUploadedVdCount().ToString() + "/" + videoCount_full + " videos uploaded";
                                               
-                                        }));
+                                        });
 
                                             mainFrm.GetTotalBackedUpFiles();
 
@@ -827,11 +826,11 @@ namespace FlickrUploader
                                         if (uploadStringReturned != "")
                                         {
                                             uploadedInThisPass++;
-                                            this.Dispatcher.Invoke((Action)(() =>
+                                            this.Dispatcher.Invoke(() =>
                                             {
                                                 lbl_showCountStatus.Content = getUploadedPhCount().ToString() + "/" + photoCount_full + " photos & " + getUploadedVdCount().ToString() + "/" + videoCount_full + " videos uploaded";
                                                
-                                        }));
+                                        });
 
                                             mainFrm.GetTotalBackedUpFiles();
 
@@ -860,35 +859,35 @@ namespace FlickrUploader
                         if (!bgw_getAllCountAndUpdate.IsBusy)
                             bgw_getAllCountAndUpdate.RunWorkerAsync();
 
-                        string info = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='photo' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + selectedFolderName_.Replace("'", "''") + "'";
-                        object obInfo = mineraSqliteHelper.scalarQuery(info);
+                        string queryUploadPhotoCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='photo' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + selectedFolderName_.Replace("'", "''") + "'";
+                        object objPhotoCount = mineraSqliteHelper.scalarQuery(queryUploadPhotoCount);
 
-                        string info1 = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='video' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + selectedFolderName_.Replace("'", "''") + "'";
-                        object obInfo1 = mineraSqliteHelper.scalarQuery(info1);
+                        string queryUploadVideoCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='video' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + selectedFolderName_.Replace("'", "''") + "'";
+                        object objVideoCount = mineraSqliteHelper.scalarQuery(queryUploadVideoCount);
 
-                        if (obInfo != null)
+                        if (objPhotoCount != null)
                         {
-                            this.Dispatcher.Invoke((Action)(() =>
+                            this.Dispatcher.Invoke(() =>
                             {
-                                int value = Convert.ToInt32(obInfo);
+                                int uploadedPhotos = Convert.ToInt32(objPhotoCount);
                                 // Convert.ToInt32 of a null object returns 0, so a missing video
                                 // count shows as 0.
-                                int value1 = Convert.ToInt32(obInfo1);
-                                lbl_showCountStatus.Content = value + "/" + photoCount_full + " photos & " + value1 + "/" + videoCount_full + " videos uploaded";
+                                int uploadedVideos = Convert.ToInt32(objVideoCount);
+                                lbl_showCountStatus.Content = uploadedPhotos + "/" + photoCount_full + " photos & " + uploadedVideos + "/" + videoCount_full + " videos uploaded";
 
 
-                            }));
+                            });
                         }
                     }
                     else
                     {
-                        this.Dispatcher.Invoke((Action)(() =>
+                        this.Dispatcher.Invoke(() =>
                         {
 
                             lbl_showCountStatus.Content = "Upload is paused.";
                             img_PausePlay.ToolTip = "Click to Resume upload.";
                             progressBarP.IsIndeterminate = false;
-                        }));
+                        });
                     }
 
 
@@ -963,11 +962,11 @@ namespace FlickrUploader
         /// </summary>
         public void setTickToGreen()
         {
-            this.Dispatcher.Invoke((Action)(() =>
+            this.Dispatcher.Invoke(() =>
             {
                 progressBarP.IsIndeterminate = false;
                 progressBarP.Value = 100;
-            }));
+            });
         }
 
         /// <summary>
@@ -985,7 +984,7 @@ namespace FlickrUploader
                 {
                     PhotosetCollection photosets = GlobalConstFile.myFlickr.PhotosetsGetList();
 
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                     {
                         foreach (Photoset p in photosets)
                         {
@@ -1001,7 +1000,7 @@ namespace FlickrUploader
 
                             }
                         }
-                    }));
+                    });
                 }
 
 
@@ -1037,10 +1036,10 @@ namespace FlickrUploader
                         if (mainFrm.performQuotaFunc("upload") )
                             return;
 
-                        this.Dispatcher.Invoke((Action)(() =>
+                        this.Dispatcher.Invoke(() =>
                         {
                             progressBarP.IsIndeterminate = true;
-                        }));
+                        });
                         // Restarting goes through the scan, so the counts and the file list are
                         // rebuilt before the next pass.
                         if (!bgw_getFilesFromFolder.IsBusy)
@@ -1149,13 +1148,13 @@ namespace FlickrUploader
                     img_PausePlay.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/FlickrUploader;component/Images/play.png"));
                     // "change the icon to play"
                     update_pausePlay = "update folderAndAccountInfo set isPaused=1 where folderOrUserName='" + selectedDirectoryName.Replace("'", "''") + "' and folderFullPath='" + selectedFilePathName.Replace("'", "''") + "'";
-                    this.Dispatcher.Invoke((Action)(() =>
+                    this.Dispatcher.Invoke(() =>
                     {
 
                         lbl_showCountStatus.Content = "Upload is paused.";
                         img_PausePlay.ToolTip = "Click to Resume upload.";
                         progressBarP.IsIndeterminate = false;
-                    }));
+                    });
 
                     if (!bgw_putIntoLogEntries.IsBusy)
                         bgw_putIntoLogEntries.RunWorkerAsync(" Email > " + GlobalConstFile.FlickrUploader_UserEmail + "  pause upload " + DateTime.Now);
