@@ -31,7 +31,7 @@ namespace FlickrUploader
         /// Frob fetched before the browser opens; the same value must reach AuthGetToken after the
         /// user approves, so it is kept across the page loads.
         /// </summary>
-        private string tempFlickrOb = string.Empty;
+        private string flickrFrob = string.Empty;
         private bool running = true;
 		public FlickrWebViewController (IntPtr handle) : base (handle)
 		{
@@ -70,8 +70,8 @@ namespace FlickrUploader
                 // Cookies are cleared so the sign-in page does not silently reuse a previous
                 // user's session.
                 clearCookie();
-                tempFlickrOb = GlobalConstFile.myFlickr.AuthGetFrob();
-                var tempuri = GlobalConstFile.myFlickr.AuthCalcUrl(tempFlickrOb, AuthLevel.Delete);
+                flickrFrob = GlobalConstFile.myFlickr.AuthGetFrob();
+                var tempuri = GlobalConstFile.myFlickr.AuthCalcUrl(flickrFrob, AuthLevel.Delete);
                 // Replaces every "http", not just the scheme prefix; a URL already on https would
                 // become "httpss".
                 tempuri = tempuri.Replace("http", "https");
@@ -121,7 +121,7 @@ namespace FlickrUploader
 										
 				} else if (url.ToUpper().Equals ("https://www.flickr.com/services/auth/".ToUpper ()) || url.ToUpper().Equals ("https://www.flickr.com/services/auth/".ToUpper ()) ||  url.ToUpper().Equals ("https://www.dravotia.com".ToUpper ())) {
 
-					string[] flickruserInfo = AuthGetToken (tempFlickrOb);
+					string[] flickruserInfo = AuthGetToken (flickrFrob);
 					GlobalConstFile.Flickr_User_ID = flickruserInfo [0].ToString ();
 					GlobalConstFile.Flickr_User_Token = flickruserInfo [1].ToString ();
 					GlobalConstFile.Flickr_User_Name = flickruserInfo [2].ToString ();
@@ -184,7 +184,6 @@ namespace FlickrUploader
             p.Add("method", "flickr.auth.getToken");
             p.Add("frob", frob);
             p["api_key"] = GlobalConstFile.flickr_ApiKey;
-            string method = p["method"];
 
             // if we have a shared sected, hash call
             Uri url = null;

@@ -23,7 +23,7 @@ namespace FlickrUploader
     {
 
         MainWindow mainFrm;
-        string tempFlickrOb = "";
+        string flickrFrob = "";
         string callingWindowP = "";
         /// <summary>
         /// callingWindowL is compared case-insensitively against "NEW" and "OLD" after sign-in. Any
@@ -69,10 +69,10 @@ namespace FlickrUploader
                 grid_AwsmBrowser.Visibility = Visibility.Visible;
                 // The frob is kept in a field because the load handlers later exchange this same
                 // value for the token. A new call here replaces any earlier frob.
-                tempFlickrOb = GlobalConstFile.myFlickr.AuthGetFrob();
+                flickrFrob = GlobalConstFile.myFlickr.AuthGetFrob();
                 // Delete level asks for the widest permission set, so one token covers upload,
                 // edit and delete.
-                String url = GlobalConstFile.myFlickr.AuthCalcUrl(tempFlickrOb, AuthLevel.Delete);
+                String url = GlobalConstFile.myFlickr.AuthCalcUrl(flickrFrob, AuthLevel.Delete);
                 this.Title = "Flickr Authentication";
                 webBrowser_Awesomium.Source = new Uri(url);
             }
@@ -118,7 +118,7 @@ namespace FlickrUploader
                 }
                 else if ((uri.ToUpper().Equals("https://www.flickr.com/services/auth/".ToUpper())) || (uri.ToUpper().Equals("http://www.flickr.com/services/auth/".ToUpper())) || (uri.ToUpper().Equals("http://www.dravotia.example".ToUpper())))
                 {
-                    string[] tmpAuthobj = AuthGetToken(tempFlickrOb);
+                    string[] tmpAuthobj = AuthGetToken(flickrFrob);
                     GlobalConstFile.Flickr_User_ID = tmpAuthobj[0].ToString();
                     GlobalConstFile.Flickr_User_Token = tmpAuthobj[1].ToString();
                     GlobalConstFile.Flickr_User_Name = tmpAuthobj[2].ToString();
@@ -155,8 +155,6 @@ namespace FlickrUploader
             data.Add("method", "flickr.auth.getToken");
             data.Add("frob", frob);
             data["api_key"] = GlobalConstFile.flickr_ApiKey;
-
-            string method = data["method"];
 
             Uri sigurl = null;
             // With a shared secret set, the request URL is built signed.
@@ -209,7 +207,7 @@ namespace FlickrUploader
                 }
                 else if ((uri.ToUpper().Equals("https://www.flickr.com/services/auth/".ToUpper())) || (uri.ToUpper().Equals("http://www.flickr.com/services/auth/".ToUpper())) || (uri.ToUpper().Equals("http://www.dravotia.example".ToUpper())))
                 {
-                    string[] tmpAuthobj = AuthGetToken(tempFlickrOb);
+                    string[] tmpAuthobj = AuthGetToken(flickrFrob);
                     GlobalConstFile.Flickr_User_ID = tmpAuthobj[0].ToString();
                     GlobalConstFile.Flickr_User_Token = tmpAuthobj[1].ToString();
                     GlobalConstFile.Flickr_User_Name = tmpAuthobj[2].ToString();
