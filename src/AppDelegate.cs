@@ -42,70 +42,60 @@ namespace FlickrUploader
 			bgw_updateCountInMain.DoWork += new System.ComponentModel.DoWorkEventHandler (bgw_updateCountInMain_DoWork);
 			bgw_updateCountInMain.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler (bgw_updateCountInMain_RunWorkerCompleted);
 
-			NSMenuItem comesKnownItem_Top;
-			comesKnownItem_Top = NSMenuItem.SeparatorItem;
+			NSMenu statusMenu = new NSMenu ();
 
-			NSMenuItem comesKnownItem;
-			comesKnownItem = new NSMenuItem(" ");
-			NSMenuItem comesKnownItem1;
-			comesKnownItem1 = new NSMenuItem(" ");
+			NSMenuItem openItem;
 
-            NSMenuItem comesKnownItem2;
-            comesKnownItem2 = new NSMenuItem(" ");
-			NSMenu comesKnownMenu = new NSMenu ();
+			openItem = new NSMenuItem ("Open Flickr Uploader");
+			openItem.Image = NSImage.ImageNamed("logomenu.png");
+			openItem.Image.Size = new CoreGraphics.CGSize(16f,16f);
 
-			NSMenuItem comesKnownItem11;
+			openItem.Activated += showMainWindow;
 
-			comesKnownItem11 = new NSMenuItem ("Open Flickr Uploader");
-			comesKnownItem11.Image = NSImage.ImageNamed("logomenu.png");
-			comesKnownItem11.Image.Size = new CoreGraphics.CGSize(16f,16f);
+			statusMenu.AddItem (openItem);
 
-			comesKnownItem11.Activated += HandleActivated2;
+			statusMenu.AddItem (NSMenuItem.SeparatorItem);
 
-			comesKnownMenu.AddItem (comesKnownItem11);
+			NSMenuItem aboutUsItem;
 
-			comesKnownMenu.AddItem (NSMenuItem.SeparatorItem);
+			aboutUsItem = new NSMenuItem ("About Us");
+			aboutUsItem.Image = NSImage.ImageNamed("backupinfo.png");
+			aboutUsItem.Image.Size = new CoreGraphics.CGSize(16f,16f);
 
-			NSMenuItem comesKnownItem1X;
+			aboutUsItem.Activated += AboutUs;
 
-			comesKnownItem1X = new NSMenuItem ("About Us");
-			comesKnownItem1X.Image = NSImage.ImageNamed("backupinfo.png");
-			comesKnownItem1X.Image.Size = new CoreGraphics.CGSize(16f,16f);
+			statusMenu.AddItem (aboutUsItem);
+			statusMenu.AddItem (NSMenuItem.SeparatorItem);
 
-			comesKnownItem1X.Activated += HandleActivated1;
+			NSMenuItem checkUpdateItem;
 
-			comesKnownMenu.AddItem (comesKnownItem1X);
-			comesKnownMenu.AddItem (NSMenuItem.SeparatorItem);
-
-			NSMenuItem comesKnownItem1X1;
-
-			comesKnownItem1X1 = new NSMenuItem ("Check Update");
-			comesKnownItem1X1.Image = NSImage.ImageNamed("updates.png");
-			comesKnownItem1X1.Image.Size = new CoreGraphics.CGSize(16f,16f);
+			checkUpdateItem = new NSMenuItem ("Check Update");
+			checkUpdateItem.Image = NSImage.ImageNamed("updates.png");
+			checkUpdateItem.Image.Size = new CoreGraphics.CGSize(16f,16f);
 
 
-			comesKnownItem1X1.Activated += HandleActivated3;
+			checkUpdateItem.Activated += CheckUpdate;
 
-			comesKnownMenu.AddItem (comesKnownItem1X1);
+			statusMenu.AddItem (checkUpdateItem);
 			
-			comesKnownMenu.AddItem (NSMenuItem.SeparatorItem);
+			statusMenu.AddItem (NSMenuItem.SeparatorItem);
 
 
-			NSMenuItem comesKnownItem12;
+			NSMenuItem quitItem;
 
-			comesKnownItem12 = new NSMenuItem ("Quit");
-			comesKnownItem12.Image = NSImage.ImageNamed("task_exit.png");
-			comesKnownItem12.Image.Size = new CoreGraphics.CGSize(16f,16f);
+			quitItem = new NSMenuItem ("Quit");
+			quitItem.Image = NSImage.ImageNamed("task_exit.png");
+			quitItem.Image.Size = new CoreGraphics.CGSize(16f,16f);
 
 
-			comesKnownItem12.Activated += HandleActivated4;
+			quitItem.Activated += shutDownApplication;
 
-			comesKnownMenu.AddItem (comesKnownItem12);
+			statusMenu.AddItem (quitItem);
 
-			NSStatusItem comesKnownStatusItem = NSStatusBar.SystemStatusBar.CreateStatusItem (30);
-			comesKnownStatusItem.Menu = comesKnownMenu;
-			comesKnownStatusItem.Image = NSImage.ImageNamed("logomenu.png");
-			comesKnownStatusItem.HighlightMode = true;
+			NSStatusItem statusItem = NSStatusBar.SystemStatusBar.CreateStatusItem (30);
+			statusItem.Menu = statusMenu;
+			statusItem.Image = NSImage.ImageNamed("logomenu.png");
+			statusItem.HighlightMode = true;
 
 			var pathToDatabase = Path.Combine (ContainerDirectory, "flickrUploader.sqlite");
 			var pathToDatabaseForRead = Path.Combine (NSBundle.MainBundle.ResourcePath,"flickrUploader.sqlite");
@@ -125,17 +115,17 @@ namespace FlickrUploader
 				bgwCheckUpdateAuto.RunWorkerAsync();
 			}
 
-			mainWindowController = new MainWindowController (comesKnownMenu,comesKnownStatusItem);
+			mainWindowController = new MainWindowController (statusMenu,statusItem);
 			mainWindowController.Window.MakeKeyAndOrderFront (this);
 		}
 
-		void HandleActivated1 (object sender, System.EventArgs e)
+		void AboutUs (object sender, System.EventArgs e)
 		{
 			AboutUSController aboutController = new AboutUSController();
 			aboutController.ShowWindow(this);
 		}
 
-		void HandleActivated3 (object sender, System.EventArgs e)
+		void CheckUpdate (object sender, System.EventArgs e)
 		{
 			if(!bgwCheckUpdate.IsBusy)
 			{
@@ -143,7 +133,7 @@ namespace FlickrUploader
 			}
 		}
 
-		void HandleActivated4 (object sender, System.EventArgs e)
+		void shutDownApplication (object sender, System.EventArgs e)
 		{
 			try
 			{
@@ -405,7 +395,7 @@ namespace FlickrUploader
 			}
 		}
 
-		void HandleActivated2 (object sender, System.EventArgs e)
+		void showMainWindow (object sender, System.EventArgs e)
 		{
 			try
 			{
