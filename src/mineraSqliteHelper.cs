@@ -32,8 +32,8 @@ namespace FlickrUploader
                 }
                 fileName = Environment.GetEnvironmentVariable("ProgramFiles");
 
-                DirectoryInfo directoryInfp = new DirectoryInfo(@Environment.GetEnvironmentVariable("ProgramFiles"));
-                fileName = directoryInfp.FullName + "\\DravoTia\\dravotiaDb.sqlite";
+                DirectoryInfo directoryInfo = new DirectoryInfo(@Environment.GetEnvironmentVariable("ProgramFiles"));
+                fileName = directoryInfo.FullName + "\\DravoTia\\dravotiaDb.sqlite";
 
                 return fileName;
             }
@@ -131,13 +131,11 @@ namespace FlickrUploader
             {
                  try
                 {
-                    object returnFromFunction = null;
                     SQLiteCommand cmd = new SQLiteCommand(GlobalConstFile.conForInsert);
                     if (GlobalConstFile.conForInsert.State == ConnectionState.Closed)
                         GlobalConstFile.conForInsert.Open();
                     cmd.CommandText = query;
-                    returnFromFunction = cmd.ExecuteScalar();
-                    return returnFromFunction;
+                    return cmd.ExecuteScalar();
                 }
                 catch (Exception ex1)
                 {
