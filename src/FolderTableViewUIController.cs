@@ -215,17 +215,17 @@ namespace FlickrUploader
 					videoCount_full = Convert.ToInt32 (videoValue);
 				}
 					try {
-						var count_count = "select count(filePath) from uploadStatus where uploaded='1' and uploadedInFolder='" + selectedFolderName_.Replace("'","''")+"'";
-						var count_count_value=mineraSqliteHelper.scalarQuery(count_count.ToString());
-						if(Convert.ToInt32(count_count_value)>0){
-							var count = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='photo' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + escapeSql (selectedFolderName_)+"'";
-							var value=mineraSqliteHelper.scalarQuery(count.ToString());
+						var queryUploadedCount = "select count(filePath) from uploadStatus where uploaded='1' and uploadedInFolder='" + selectedFolderName_.Replace("'","''")+"'";
+						var objUploadedCount=mineraSqliteHelper.scalarQuery(queryUploadedCount);
+						if(Convert.ToInt32(objUploadedCount)>0){
+							var queryUploadPhotoCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='photo' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + escapeSql (selectedFolderName_)+"'";
+							var objPhotoCount=mineraSqliteHelper.scalarQuery(queryUploadPhotoCount);
 
-							var count1 = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='video' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + escapeSql (selectedFolderName_)+"'";
-							var value1=mineraSqliteHelper.scalarQuery(count1.ToString());
-							if(value!=null){
+							var queryUploadVideoCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='video' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + escapeSql (selectedFolderName_)+"'";
+							var objVideoCount=mineraSqliteHelper.scalarQuery(queryUploadVideoCount);
+							if(objPhotoCount!=null){
 								InvokeOnMainThread (delegate {
-									int photCount=Convert.ToInt32(value);
+									int photCount=Convert.ToInt32(objPhotoCount);
 									uploadedPhCount=photCount;
 									photoVideoAlbumCount.StringValue=uploadedPhCount+"/"+photoCount_full+" photos & "+uploadedVdCount+"/"+videoCount_full+" videos uploaded";
 
@@ -244,9 +244,9 @@ namespace FlickrUploader
 									}
 								});
 							}
-							if(value1!=null){
+							if(objVideoCount!=null){
 								InvokeOnMainThread (delegate {
-									int vdCount=Convert.ToInt32(value1);
+									int vdCount=Convert.ToInt32(objVideoCount);
 									uploadedVdCount=vdCount;
 
 									photoVideoAlbumCount.StringValue=uploadedPhCount+"/"+photoCount_full+" photos & "+uploadedVdCount+"/"+videoCount_full+" videos uploaded";
@@ -345,14 +345,14 @@ namespace FlickrUploader
 							}
                        
 						
-					var count = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='photo' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + escapeSql (selectedFolderName_)+"'";
-									var obj_=mineraSqliteHelper.scalarQuery(count.ToString());
-									var count1 = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='video' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + escapeSql (selectedFolderName_)+"'";
-									var obj1_=mineraSqliteHelper.scalarQuery(count1.ToString());
-									if(obj_!=null){
+					var queryUploadPhotoCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='photo' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + escapeSql (selectedFolderName_)+"'";
+									var objPhotoCount=mineraSqliteHelper.scalarQuery(queryUploadPhotoCount);
+									var queryUploadVideoCount = "select count(filePath) from uploadStatus where uploaded='1' and photoOrVideo='video' and photoId <>'' and photosetId<>'' and uploadedInFolder='" + escapeSql (selectedFolderName_)+"'";
+									var objVideoCount=mineraSqliteHelper.scalarQuery(queryUploadVideoCount);
+									if(objPhotoCount!=null){
 										InvokeOnMainThread (delegate {
-											int photCount=Convert.ToInt32(obj_);
-											int vdCount=Convert.ToInt32(obj1_);
+											int photCount=Convert.ToInt32(objPhotoCount);
+											int vdCount=Convert.ToInt32(objVideoCount);
 										photoVideoAlbumCount.StringValue=photCount+"/"+photoCount_full+" photos & "+vdCount+"/"+videoCount_full+" videos uploaded";
 
 											if(photoCount_full>uploadedPhCount || videoCount_full>uploadedVdCount){
