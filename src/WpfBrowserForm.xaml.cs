@@ -177,9 +177,9 @@ namespace FlickrUploader
             xmldoc.LoadXml(responseString);
             // The XML reply is turned into JSON. Attributes become keys prefixed with "@", which
             // is why the user fields are read as "@nsid" and "@username".
-            string jsonTest = JsonConvert.SerializeXmlNode(xmldoc);
+            string responseJson = JsonConvert.SerializeXmlNode(xmldoc);
 
-            JObject jFlickObjAuth = JObject.Parse(jsonTest);
+            JObject jFlickObjAuth = JObject.Parse(responseJson);
             // A missing "auth" element, as in an error reply, makes this throw. The callers catch
             // that exception.
             string[] authobj = { jFlickObjAuth["rsp"]["auth"]["user"]["@nsid"].ToString(), jFlickObjAuth["rsp"]["auth"]["token"].ToString(), jFlickObjAuth["rsp"]["auth"]["user"]["@username"].ToString() };
